@@ -1,0 +1,7 @@
+namespace Tallanor.Api
+{
+    public interface IProcessor
+    {
+        void Process(string projectFile);
+    }
+}
