@@ -3,6 +3,7 @@ using System.Configuration.Install;
 using System.Diagnostics;
 using System.IO;
 using System.ServiceProcess;
+using System.Threading;
 
 namespace Tallanor.Api
 {
@@ -65,11 +66,28 @@ namespace Tallanor.Api
         {
             try
             {
+                WaitUntilWritten(projectFile);
                 processor.Process(projectFile);
             }
             catch (Exception cause)
             {
                 EventLog.WriteEntry("Failed to process " + projectFile + ": " + cause.Message, EventLogEntryType.Error);
+            }
+        }
+
+        private static void WaitUntilWritten(string projectFile)
+        {
+            while (true)
+            {
+                try
+                {
+                    File.Open(projectFile, FileMode.Open, FileAccess.Read, FileShare.Read).Dispose();
+                    return;
+                }
+                catch (IOException) when (File.Exists(projectFile))
+                {
+                    Thread.Sleep(100);
+                }
             }
         }
     }

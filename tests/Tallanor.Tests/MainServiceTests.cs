@@ -4,6 +4,7 @@ using System.Configuration.Install;
 using System.IO;
 using System.Linq;
 using System.ServiceProcess;
+using System.Threading;
 using Tallanor.Api;
 using Xunit;
 
@@ -22,7 +23,23 @@ namespace Tallanor.Tests
             }
         }
 
-        private static string RunInteractive(string product, string extension, Func<IProcessor> createProcessor, params string[] files)
+        private class InputWhileRunning : TextReader
+        {
+            private readonly Action whileRunning;
+
+            public InputWhileRunning(Action whileRunning)
+            {
+                this.whileRunning = whileRunning;
+            }
+
+            public override string ReadLine()
+            {
+                whileRunning();
+                return "";
+            }
+        }
+
+        private static string RunInteractive(string product, string extension, Func<IProcessor> createProcessor, Action<string> whileRunning, params string[] files)
         {
             var company = "Tallanor" + Guid.NewGuid().ToString("N");
             var root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), company);
@@ -37,7 +54,7 @@ namespace Tallanor.Tests
                     File.WriteAllText(Path.Combine(root, product, file), "first\nsecond\n");
                 }
                 Console.SetOut(output);
-                Console.SetIn(new StringReader("\n"));
+                Console.SetIn(new InputWhileRunning(() => whileRunning(Path.Combine(root, product))));
                 service.RunInteractive(new[] { "x" });
             }
             finally
@@ -55,7 +72,7 @@ namespace Tallanor.Tests
         {
             var createProcessor = product == "Montage" ? (Func<IProcessor>) ServiceProcessor.CreateProcessor : ReportMiner.Api.ServiceProcessor.CreateProcessor;
 
-            var output = RunInteractive(product, extension, createProcessor, "project" + extension, "other.txt");
+            var output = RunInteractive(product, extension, createProcessor, folder => { }, "project" + extension, "other.txt");
 
             Assert.Contains("project" + extension, output);
             Assert.DoesNotContain("other.txt", output);
@@ -66,9 +83,27 @@ namespace Tallanor.Tests
         {
             var processor = new FailingProcessor();
 
-            RunInteractive("Montage", ".mtg", () => processor, "a.mtg", "b.mtg");
+            RunInteractive("Montage", ".mtg", () => processor, folder => { }, "a.mtg", "b.mtg");
 
             Assert.Equal(new[] { "a.mtg", "b.mtg" }, processor.ProjectFiles.OrderBy(f => f));
+        }
+
+        [Fact]
+        public void ProjectStillBeingCopiedIsProcessedOnceWritten()
+        {
+            var output = RunInteractive("Montage", ".mtg", ServiceProcessor.CreateProcessor, folder =>
+            {
+                using (var copy = new StreamWriter(new FileStream(Path.Combine(folder, "copied.mtg"), FileMode.CreateNew, FileAccess.Write, FileShare.None)))
+                {
+                    copy.WriteLine("first");
+                    copy.Flush();
+                    Thread.Sleep(1000);
+                    copy.WriteLine("second");
+                }
+                Thread.Sleep(1000);
+            });
+
+            Assert.Contains("copied.mtg: 2 lines", output);
         }
 
         [Theory]
