@@ -195,7 +195,7 @@ namespace Tallanor.Office
             PowerPoint.Presentation doc = null;
             try
             {
-                File.AppendAllText(@"z:\test.log",
+                File.AppendAllText(Path.Combine(Path.GetTempPath(), "test.log"),
                     $"app.Presentations.Open({powerPointFile}, {Office.MsoTriState.msoTrue}, {Office.MsoTriState.msoTrue}, {Office.MsoTriState.msoFalse})");
                 doc = app.Presentations.Open(powerPointFile,
                     Office.MsoTriState.msoTrue,
